@@ -6,7 +6,6 @@ using Assets.Scripts.Level_Scripts;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using Newtonsoft.Json;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -79,7 +78,7 @@ public class CookieGameplayScripts : MonoBehaviour
     {
         
         //get all defined cookie levels from gamemanager
-        if (GameManager.instance.selectedLang == GameManager.Languages.Fa)
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             allCookieLevels = GameManager.instance.allCookieFaLevels;
         else
             allCookieLevels = GameManager.instance.LoadCookieLevels();
@@ -93,6 +92,7 @@ public class CookieGameplayScripts : MonoBehaviour
 
         //get used key answers from local storage
         GetUsedKeyAnswers();
+        savedDiscovered = PlayerPrefs.GetString("savedDiscovered", string.Empty);
 
 
         //create a new cookie level script instance
@@ -100,7 +100,7 @@ public class CookieGameplayScripts : MonoBehaviour
 
 
         //get completed levels from player and save it as a liststring
-        completedLevelsId = GameManager.instance.selectedLang == GameManager.Languages.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
+        completedLevelsId = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
 
 
         //load the current level in levelscript
@@ -180,7 +180,7 @@ public class CookieGameplayScripts : MonoBehaviour
         LevelFinishPopup.instance.musicAudioSource.mute = false;
 
         List<string> LevelList = new List<string>();
-        LevelList = GameManager.instance.selectedLang == GameManager.Languages.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
+        LevelList = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
 
         levelScript.LoadNextLevel(allCookieLevels, LevelList);
 

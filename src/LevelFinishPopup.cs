@@ -73,7 +73,7 @@ public class LevelFinishPopup : MonoBehaviour
                     isCorrect = false;
                 }
             }
-            GameManager.instance.SaveCookieLevelStatus(CookieGameplayScripts.instance.levelScript.currentLevel.LevelNumber, isCorrect, GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa ? "Fa" : "En");
+            GameManager.instance.SaveCookieLevelStatus(CookieGameplayScripts.instance.levelScript.currentLevel.LevelNumber, isCorrect, GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? "Fa" : "En");
         }
         else
         {
@@ -221,7 +221,7 @@ public class LevelFinishPopup : MonoBehaviour
 
     private void CheckForDonutLevelsCombine()
     {
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa &&
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.Lang.Fa &&
            GeneralGameplayScripts.instance.levelScript.currentLevel.LevelNumber == 369)
         {
             GameManager.instance.player.DonutMode1FaCompletedLevels.AddRange(GameManager.instance.player.DonutMode2FaCompletedLevels);
@@ -234,7 +234,7 @@ public class LevelFinishPopup : MonoBehaviour
     {
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.CookieMode)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.CookieModeFaCompletedLevels.Contains(CookieGameplayScripts.instance.levelScript.currentLevel.LevelId);
             }
@@ -242,7 +242,7 @@ public class LevelFinishPopup : MonoBehaviour
         }
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.DonutMode1FaCompletedLevels.Contains(GeneralGameplayScripts.instance.levelScript.currentLevel.LevelId);
             }
@@ -250,13 +250,13 @@ public class LevelFinishPopup : MonoBehaviour
         }
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.DonutMode2FaCompletedLevels.Contains(GeneralGameplayScripts.instance.levelScript.currentLevel.LevelId);
             }
             return GameManager.instance.player.DonutMode2EnCompletedLevels.Contains(GeneralGameplayScripts.instance.levelScript.currentLevel.LevelId);
         }
-        if (GameManager.instance.selectedLang == EnumHelpers.LanguageType.Fa)
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             return GameManager.instance.player.BonzaModeFaCompletedLevels.Contains(GeneralGameplayScripts.instance.levelScript.currentLevel.LevelId);
         }

@@ -446,6 +446,11 @@ public class MainMenuScript : MonoBehaviour
         {
             cookieStarCount = StarScripts.CalculateCookie_En_Stars();
         }
+        SetUiStars(starBox_Donut_1, donut1StarCount);
+        SetUiStars(starBox_Donut_2, donut2StarCount);
+        SetUiStars(starBox_Bonza, bonzaStarCount);
+        SetUiStars(starBox_Cookie, cookieStarCount);
+        SetProgressBars();
 
         LockScript.instance.SetLocks();
     }

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the game as the start does, on fresh PlayerPrefs, and unloads it after.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly List<string> log = new List<string>();
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        Environment.SetEnvironmentVariable("GAME_SERVER", GameServer.Start());
+        Application.logMessageReceived += Logged;
+    }
+
+    void Logged(string message, string stack, LogType type) => log.Add(message);
+
+    /// <summary>Splash, then the main menu.</summary>
+    protected static void StartGame()
+    {
+        Scenes.Start();
+        Engine.Run(2);
+    }
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (var command in commands) Program.Execute(command);
+    }
+
+    protected static string TextOf(string name) => Scenes.Find(name).GetComponent<Text>().text;
+    protected static Player Player => GameManager.instance.player;
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Logged;
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+    }
+}
