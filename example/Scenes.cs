@@ -108,6 +108,12 @@ public static class Scenes
                 var manager = made.OfType<GameManager>().First();
                 typeof(GameManager).GetField("levelStringText").SetValue(manager, Resources.Load<TextAsset>("levelStringText"));
             }
+            if (scene == "Gameplay")
+            {
+                // A meaning box shows its hint in a Text; the stages are day ones and night ones, told apart by name.
+                foreach (var box in made.OfType<DonutGameplayScripts>().First().meaningBoxes) box.gameObject.AddComponent<Text>();
+                foreach (var stage in made.OfType<StageManager>().First().stagePrefabs.Skip(5)) stage.name += " night";
+            }
         });
     }
 
