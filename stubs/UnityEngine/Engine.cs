@@ -201,7 +201,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// What a scene file holds for a script: each null public or [SerializeField] field of an engine type gets a blank
+        /// What a scene file holds for a script: each null public or [SerializeField] field of an engine type (not [HideInInspector]: the code sets those) gets a blank
         /// placeholder named "Script.field" under the script's object (a component type gets a new object carrying it; a
         /// List or array gets 10 of them).
         /// </summary>
@@ -210,7 +210,7 @@ namespace UnityEngine
             for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(script) != null) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.IsNotSerialized || f.GetValue(script) != null) continue;
                     var label = $"{t.Name}.{f.Name}";
                     var item = f.FieldType.IsArray ? f.FieldType.GetElementType()
                         : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
