@@ -715,10 +715,8 @@ public class MainMenuScript : MonoBehaviour
                 }
                 else if (remainedDays == 1)
                 {
-                    // This compares clock hours only, ignoring minutes and the date. Registered at
-                    // 14:00 and checked at 10:00 gives 4. A negative result leaves the banner
-                    // hidden.
-                    int remainedHours = GameManager.instance.player.RegistrationDate.Hour - DateTime.Now.Hour;
+                    // The hours left of the five days.
+                    int remainedHours = (GameManager.instance.player.RegistrationDate.AddDays(5) - DateTime.Now).Hours;
                     if (remainedHours >= 0)
                     {
                         callToActionShop.SetActive(true);

@@ -37,7 +37,7 @@ public class OfferScript : MonoBehaviour
 
     public static void GetCurrentOffer()
     {
-        currentOffer = OffersDictionary.FirstOrDefault(o => o.Value == DateTime.Now.DayOfWeek).Key ?? string.Empty;
+        currentOffer = OffersDictionary.FirstOrDefault(o => o.Value == UnbiasedTime.Instance.Now().DayOfWeek).Key ?? string.Empty;
     }
 
     public void ShowOfferFigure()

@@ -15,6 +15,12 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        // A fresh phone: the market answers unpaid, the store has no listeners yet, the clock is the machine's.
+        Soomla.Store.SoomlaStore.MarketAnswersPaid = false;
+        Soomla.Store.StoreEvents.OnMarketPurchase = null;
+        Soomla.Store.StoreEvents.OnMarketPurchaseCancelled = null;
+        Soomla.Store.StoreEvents.OnSoomlaStoreInitialized = null;
+        UnbiasedTime.deviceTime = null;
         Environment.SetEnvironmentVariable("GAME_SERVER", GameServer.Start());
         Application.logMessageReceived += Logged;
     }

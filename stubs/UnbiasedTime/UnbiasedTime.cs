@@ -5,8 +5,11 @@ public class UnbiasedTime
 {
     public static readonly UnbiasedTime Instance = new UnbiasedTime();
 
+    /// <summary>Null: the machine's clock. Only a test's own call sets it, as one sets the phone's clock.</summary>
+    public static DateTime? deviceTime;
+
     public DateTime Now()
     {
-        return DateTime.Now;
+        return deviceTime ?? DateTime.Now;
     }
 }
