@@ -59,6 +59,21 @@ public static class Scenes
         ["GeneralGameplayScripts.donutGameplay"] = "DonutGameplayScripts",
     };
 
+    /// <summary>Values that the scene file sets on a script's fields.</summary>
+    static readonly Dictionary<string, object> values = new Dictionary<string, object>
+    {
+        ["MainMenuScript.leaderboardTabPosition"] = new Vector3(-6, 0, -10),
+        ["MainMenuScript.homeTabPosition"] = new Vector3(0, 0, -10),
+        ["MainMenuScript.shopTabPosition"] = new Vector3(6, 0, -10),
+    };
+
+    /// <summary>Objects that hold a row of children (a star box's stars).</summary>
+    static readonly Dictionary<string, int> rows = new Dictionary<string, int>
+    {
+        ["MainMenuScript.starBox_Donut_1"] = 5, ["MainMenuScript.starBox_Donut_2"] = 5,
+        ["MainMenuScript.starBox_Bonza"] = 5, ["MainMenuScript.starBox_Cookie"] = 5,
+    };
+
     /// <summary>Objects that the scripts open with SetActive(true).</summary>
     static readonly string[] inactive =
     {
@@ -88,7 +103,7 @@ public static class Scenes
         }
         Engine.Build(() =>
         {
-            new GameObject("Main Camera").AddComponent<Camera>();
+            new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
             var made = new List<MonoBehaviour>();
             foreach (var type in types)
             {
@@ -102,6 +117,14 @@ public static class Scenes
             foreach (var go in Engine.Objects.ToList())
                 foreach (var c in components.GetValueOrDefault(go.name, Type.EmptyTypes))
                     if (go.name.Contains('.') && go.GetComponent(c) == null) go.AddComponent(c);
+            foreach (var value in values)
+            {
+                var parts = value.Key.Split('.');
+                var script = made.FirstOrDefault(m => m.GetType().Name == parts[0]);
+                script?.GetType().GetField(parts[1]).SetValue(script, value.Value);
+            }
+            foreach (var row in rows)
+                for (int i = 0; i < row.Value && Find(row.Key) is GameObject parent; i++) new GameObject($"{row.Key} {i}").transform.SetParent(parent.transform);
             foreach (var name in inactive) Find(name)?.SetActive(false);
             if (scene == "Splash")
             {

@@ -78,6 +78,7 @@ namespace UnityEngine
             pendingScene = null;
             DG.Tweening.DOTween.Clear();
             Time.timeScale = 1;
+            AudioListener.volume = 1;
             Time.time = 0;
             QuitRequested = false;
             SceneManagement.SceneManager.active = default;
