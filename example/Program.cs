@@ -40,7 +40,8 @@ public static class Program
                 return;
             case "show":
                 foreach (var go in Engine.Objects.Where(o => o.activeInHierarchy && o.name.Contains(rest)))
-                    Console.WriteLine(go.GetComponent<Text>() is Text text ? $"{go.name}: {text.text}" : go.name);
+                    Console.WriteLine(go.GetComponent<Text>() is Text text ? $"{go.name}: {text.text}"
+                        : go.GetComponent<SpriteRenderer>()?.sprite is Sprite sprite ? $"{go.name}: {sprite.name}" : go.name);
                 return;
             case "tap":
                 Object(rest)?.GetComponent<Button>()?.onClick.Invoke();

@@ -1,9 +1,9 @@
-// Stands in for Best HTTP (BestHTTP): real HTTP through HttpClient, the callback run on the game loop
-// (a null response when nothing answers). When GAME_SERVER is set, it takes the place of "https://games.example".
+// Stands in for Best HTTP (BestHTTP): real HTTP through HttpClient, the callback run on the game loop at the
+// next frame (a null response when nothing answers). When GAME_SERVER is set, it takes the place of "https://games.example".
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
-using System.Threading.Tasks;
 using UnityEngine;
 
 namespace BestHTTP
@@ -43,25 +43,18 @@ namespace BestHTTP
                 if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
                     message.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
             Debug.Log("HTTP POST " + url);
-            Task.Run(async () =>
+            // Game time stands still while the request travels: the answer is read here and its callback runs on the game loop at the next frame.
+            HTTPResponse response = null;
+            try
             {
-                HTTPResponse response = null;
-                string error = null;
-                try
-                {
-                    var answer = await client.SendAsync(message);
-                    response = new HTTPResponse(await answer.Content.ReadAsStringAsync());
-                }
-                catch (Exception e)
-                {
-                    error = e.Message;
-                }
-                Engine.Post(() =>
-                {
-                    if (error != null) Debug.Log("HTTP POST " + url + ": no answer (" + error + ")");
-                    callback(this, response);
-                });
-            });
+                var answer = client.Send(message);
+                response = new HTTPResponse(new StreamReader(answer.Content.ReadAsStream()).ReadToEnd());
+            }
+            catch (Exception e)
+            {
+                Debug.Log("HTTP POST " + url + ": no answer (" + e.Message + ")");
+            }
+            Engine.Post(() => callback(this, response));
         }
     }
 

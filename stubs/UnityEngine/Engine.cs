@@ -184,6 +184,9 @@ namespace UnityEngine
         {
             if (value == null || type.IsInstanceOfType(value)) return value;
             if (type.IsEnum) return Enum.Parse(type, value.ToString());
+            // A button's asset argument (a Sprite) given by name: that asset, its art a blank placeholder.
+            if (value is string s && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+                return Placeholder(type, s, null, 0);
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
