@@ -16,7 +16,7 @@ public static class Scenes
         ["MainMenu"] = new[] { typeof(MainMenuScript), typeof(ModeSelectScripts), typeof(LockScript), typeof(LevelSelectManager), typeof(ShopProducts),
             typeof(QuickShopScript), typeof(OfferScript), typeof(SpiderScript), typeof(SignupPopup), typeof(LeaderboardScript), typeof(SorryPopup),
             typeof(SwipeMenuScript), typeof(TutorialScript), typeof(CoinBoxScript), typeof(Avatar), typeof(LoadingScript) },
-        ["Gameplay"] = new[] { typeof(GeneralGameplayScripts), typeof(DonutGameplayScripts), typeof(FrameZoom), typeof(StageManager), typeof(HintScript),
+        ["Gameplay"] = new[] { typeof(GeneralGameplayScripts), typeof(DonutGameplayScripts), typeof(FrameZoom), typeof(StageManager), typeof(HintScript), typeof(ParticleScripts),
             typeof(LevelFinishPopup), typeof(LevelFinishCharacter), typeof(WheelOfChance), typeof(StoryTeller), typeof(TaplighManager), typeof(PopupManager),
             typeof(TutorialScript), typeof(CoinBoxScript), typeof(QuickShopScript), typeof(SorryPopup) },
         ["CookieMode"] = new[] { typeof(CookieGameplayScripts), typeof(CookieHelpScript), typeof(CupDummyAnswer), typeof(TileManager), typeof(LetterContainer),
