@@ -23,7 +23,7 @@ public static class Scenes
             typeof(LineRendererCookie), typeof(BravoScript), typeof(SharedCookieScripts), typeof(ParticleScripts), typeof(LevelFinishPopup),
             typeof(LevelFinishCharacter), typeof(WheelOfChance), typeof(StoryTeller), typeof(TaplighManager), typeof(PopupManager), typeof(TutorialScript),
             typeof(CoinBoxScript), typeof(QuickShopScript), typeof(SorryPopup) },
-        ["OnlineGameplay"] = new[] { typeof(OnlineGameplayScripts), typeof(OnlineLevelScript), typeof(OnlineHelpScript), typeof(OpponentScript),
+        ["OnlineGameplay"] = new[] { typeof(OnlineGameplayScripts), typeof(OnlineHelpScript), typeof(OpponentScript),
             typeof(TimerScript), typeof(LetterContainer), typeof(LineRendererCookie), typeof(BravoScript), typeof(CoinBoxScript) },
     };
 
@@ -55,7 +55,6 @@ public static class Scenes
         ["MainMenuScript.SignupPopup"] = "SignupPopup",
         ["CookieGameplayScripts.levelfinishPanel"] = "LevelFinishPopup",
         ["LevelFinishPopup.levelFinishCharacter"] = "LevelFinishCharacter",
-        ["TimerScript.finishPopup"] = "OnlineGameplayScripts.finishPopup",
         ["GeneralGameplayScripts.donutGameplay"] = "DonutGameplayScripts",
     };
 
@@ -82,8 +81,8 @@ public static class Scenes
         "QuickShopScript.quickShopFirstTimePanel", "QuickShopScript.quickShopNormalPanel", "SpiderScript.spiderPanel", "SpiderScript.prize",
         "SignupPopup.warningText", "PopupManager.allLevelsFinishedPanel", "FrameZoom.ZoomedFrame", "FrameZoom.transparentPanel",
         "LevelFinishPopup.seasonFinishText", "StoryTeller.storyContainers", "StoryTeller.bubble", "StoryTeller.skipButton",
-        "WheelOfChance.wheelContainer", "WheelOfChance.frameLight", "OnlineHelpScript.lockImage", "OnlineHelpScript.answerCountText",
-        "OnlineGameplayScripts.finishPopup", "CupDummyAnswer.coinContainer", "DonutGameplayScripts", "GeneralGameplayScripts.videoButton",
+        "WheelOfChance.wheelContainer", "WheelOfChance.frameLight", "OnlineHelpScript.answerCountText",
+        "TimerScript.finishPopup", "CupDummyAnswer.coinContainer", "DonutGameplayScripts", "GeneralGameplayScripts.videoButton",
         "LevelFinishCharacter.prize", "SorryPopup.popup", "TutorialScript.hintHand", "OfferScript.offerFigure",
     };
 
@@ -136,6 +135,15 @@ public static class Scenes
                 // A meaning box shows its hint in a Text; the stages are day ones and night ones, told apart by name.
                 foreach (var box in made.OfType<DonutGameplayScripts>().First().meaningBoxes) box.gameObject.AddComponent<Text>();
                 foreach (var stage in made.OfType<StageManager>().First().stagePrefabs.Skip(5)) stage.name += " night";
+            }
+            if (scene == "OnlineGameplay")
+            {
+                // The finish popup holds its score text; the scores start at 0 and the bar even.
+                var timer = made.OfType<TimerScript>().First();
+                timer.finishPopupText.transform.SetParent(timer.finishPopup.transform);
+                var online = made.OfType<OnlineGameplayScripts>().First();
+                online.playerScoreText.text = online.opponentScoreText.text = "0";
+                online.playerScoreBar.GetComponent<Image>().fillAmount = 0.5f;
             }
         });
     }

@@ -217,11 +217,10 @@ public class OnlineGameplayScripts : MonoBehaviour
 
     var diff = newFillAmount - currentFillAmount;
 
-    // Five steps of 0.05 s each; the last step sets current + 4/5 of diff, so the bar stops short
-    // of the target.
+    // Five steps of 0.05 s each; the last step reaches the target.
     for (int i = 0; i < 5; i++)
     {
-      playerScoreBar.GetComponent<Image>().fillAmount = currentFillAmount + (i * (diff / 5));
+      playerScoreBar.GetComponent<Image>().fillAmount = currentFillAmount + ((i + 1) * (diff / 5));
       yield return new WaitForSeconds(0.05f);
     }
   }
@@ -285,6 +284,7 @@ public class OnlineGameplayScripts : MonoBehaviour
   {
     onlineLevelScript.LoadRandomLevel(allOnlineLevels);
     playerAnswerCount = new int[2];
+    timer = 0;
     playerCorrectAnswers = new List<string>();
     // Logs are rebuilt after the new puzzles load, so each entry matches a current puzzle.
     CreateOnlineLog();
