@@ -26,6 +26,7 @@ namespace Assets.Scripts.Level_Scripts
             gameplay.playerCorrectAnswers.Clear();
             gameplay.playerDummyAnswers.Clear();
             gameplay.CreateCookieLog();
+            gameplay.SetUiElements();
 
             TileManager.instance.CreateTiles(currentLevel);
             LetterContainer.instance.PlaceLetters(currentLevel);

@@ -85,11 +85,12 @@ public class LevelSelectManager : MonoBehaviour
                 tile.LevelState = allKeyAnswers ? EnumHelpers.LevelState.Complete : EnumHelpers.LevelState.InComplete;
             }
 
-            // The wheel, the story and the season's prize, as LevelFinishPopup and StoryTeller give them.
+            // The wheel, the story and the season's prize, as LevelFinishPopup and StoryTeller give them; one symbol a tile, the prize first.
             bool isTutorial = TutorialScript.instance.tutorialLevelNumbers.Contains(n);
+            bool isPresent = n % 20 == 0 && (n % 4 != 0 || n % 8 == 0);
             tile.IsWheel = n % 4 == 0 && n % 8 != 0 && !isTutorial;
-            tile.IsStory = n % 8 == 0 && !isTutorial;
-            tile.IsPresent = n % 20 == 0;
+            tile.IsStory = n % 8 == 0 && !isTutorial && !isPresent;
+            tile.IsPresent = isPresent;
         }
     }
 }

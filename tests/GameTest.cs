@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Level_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,6 +39,18 @@ public abstract class GameTest : IDisposable
     protected static void Do(params string[] commands)
     {
         foreach (var command in commands) Program.Execute(command);
+    }
+
+    /// <summary>Hands in made-up cookie levels (the packs are hidden): "سیب" (cells 1,2,3) and the key answer "سبد" (1,4,5), the cup word "بید".</summary>
+    protected static List<CookieLevel> HandInCookieLevels(int count)
+    {
+        GameManager.instance.allCookieFaLevels = Enumerable.Range(0, count).Select(n => new CookieLevel
+        {
+            LevelId = "c" + n, LevelNumber = n, Answers = new List<string> { "سیب", "سبد" }, AnswersCellNumbers = new List<string> { "1,2,3", "1,4,5" },
+            KeyAnswers = new List<string> { "سبد" }, DummyAnswers = new List<string> { "بید" }
+        }).ToList();
+        LevelSelectManager.cookieFaLevelcount = count;
+        return GameManager.instance.allCookieFaLevels;
     }
 
     protected static string TextOf(string name) => Scenes.Find(name).GetComponent<Text>().text;
