@@ -11,7 +11,13 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        // A component's name is its object's, as in Unity.
+        public string name
+        {
+            get => this is Component c && c.gameObject != null ? c.gameObject.name : objectName;
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value; }
+        }
 
         // Unity's null rule: a destroyed object compares equal to null.
         static bool IsNull(Object o) => o is null || o.destroyed;
@@ -58,7 +64,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = new RectTransform { gameObject = this, name = name };
+            transform = new RectTransform { gameObject = this };
             components.Add(transform);
             Engine.objects.Add(this);
         }
@@ -79,7 +85,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             Engine.Wake(this);
             return c;
