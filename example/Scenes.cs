@@ -27,7 +27,7 @@ public static class Scenes
             typeof(TimerScript), typeof(LetterContainer), typeof(LineRendererCookie), typeof(BravoScript), typeof(CoinBoxScript) },
     };
 
-    /// <summary>Components that a script fetches with GetComponent on its own object or on a reference's.</summary>
+    /// <summary>Components that a script fetches with GetComponent on its own object or on a reference's (a list's items: "Script.field").</summary>
     static readonly Dictionary<string, Type[]> components = new Dictionary<string, Type[]>
     {
         ["GameManager"] = new[] { typeof(AudioSource) },
@@ -36,6 +36,7 @@ public static class Scenes
         ["CupDummyAnswer"] = new[] { typeof(Image) },
         ["SplashScript.transparentBG"] = new[] { typeof(Image) },
         ["MainMenuScript.soundButton"] = new[] { typeof(Image) },
+        ["StoryTeller"] = new[] { typeof(AudioSource) },
         ["StoryTeller.titleText"] = new[] { typeof(TextFade) },
         ["StoryTeller.placeText"] = new[] { typeof(TextFade) },
         ["StoryTeller.timeText"] = new[] { typeof(TextFade) },
@@ -45,6 +46,7 @@ public static class Scenes
         ["StageManager.bonzaCharacter"] = new[] { typeof(SpriteRenderer) },
         ["StageManager.bonzaBlinkCharacter"] = new[] { typeof(SpriteRenderer) },
         ["StageManager.HappyCharacterFace"] = new[] { typeof(SpriteRenderer) },
+        ["WheelOfChance.buttonBGs"] = new[] { typeof(Image) },
     };
 
     /// <summary>References that scripts share: "Script.field" is the object of that name (or its component of the field's type).</summary>
@@ -85,6 +87,7 @@ public static class Scenes
         "WheelOfChance.wheelContainer", "WheelOfChance.frameLight", "OnlineHelpScript.lockImage", "OnlineHelpScript.answerCountText",
         "OnlineGameplayScripts.finishPopup", "CupDummyAnswer.coinContainer", "DonutGameplayScripts", "GeneralGameplayScripts.videoButton",
         "LevelFinishCharacter.prize", "SorryPopup.popup", "TutorialScript.hintHand", "OfferScript.offerFigure",
+        "SharedCookieScripts.videoButton",
     };
 
     /// <summary>Starts the game as the player does: the first scene, Splash, and each scene the scripts load after it.</summary>
@@ -115,7 +118,7 @@ public static class Scenes
             foreach (var m in made) Engine.FillPlaceholders(m);
             foreach (var wire in wires.Where(w => w.Value.Contains('.'))) Wire(made, wire.Key, wire.Value);
             foreach (var go in Engine.Objects.ToList())
-                foreach (var c in components.GetValueOrDefault(go.name, Type.EmptyTypes))
+                foreach (var c in components.GetValueOrDefault(go.name.Split(' ')[0], Type.EmptyTypes))
                     if (go.name.Contains('.') && go.GetComponent(c) == null) go.AddComponent(c);
             foreach (var value in values)
             {
