@@ -22,9 +22,4 @@ public class SorryPopup : MonoBehaviour
         messageText.text = message.faConvert();
         popup.SetActive(true);
     }
-
-    public void ClosePopup()
-    {
-        popup.SetActive(false);
-    }
 }
