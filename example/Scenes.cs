@@ -24,7 +24,7 @@ public static class Scenes
             typeof(LevelFinishCharacter), typeof(WheelOfChance), typeof(StoryTeller), typeof(TaplighManager), typeof(PopupManager), typeof(TutorialScript),
             typeof(CoinBoxScript), typeof(QuickShopScript), typeof(SorryPopup) },
         ["OnlineGameplay"] = new[] { typeof(OnlineGameplayScripts), typeof(OnlineHelpScript), typeof(OpponentScript),
-            typeof(TimerScript), typeof(LetterContainer), typeof(LineRendererCookie), typeof(BravoScript), typeof(CoinBoxScript) },
+            typeof(TimerScript), typeof(LetterContainer), typeof(LineRendererCookie) },
     };
 
     /// <summary>Components that a script fetches with GetComponent on its own object or on a reference's (a list's items: "Script.field").</summary>
@@ -83,7 +83,7 @@ public static class Scenes
         "QuickShopScript.quickShopFirstTimePanel", "QuickShopScript.quickShopNormalPanel", "SpiderScript.spiderPanel", "SpiderScript.prize",
         "SignupPopup.warningText", "PopupManager.allLevelsFinishedPanel", "FrameZoom.ZoomedFrame", "FrameZoom.transparentPanel",
         "LevelFinishPopup.seasonFinishText", "StoryTeller.storyContainers", "StoryTeller.bubble", "StoryTeller.skipButton",
-        "WheelOfChance.wheelContainer", "WheelOfChance.frameLight", "OnlineHelpScript.answerCountText",
+        "WheelOfChance.wheelContainer", "OnlineHelpScript.answerCountText",
         "TimerScript.finishPopup", "CupDummyAnswer.coinContainer", "DonutGameplayScripts", "GeneralGameplayScripts.videoButton",
         "LevelFinishCharacter.prize", "SorryPopup.popup", "TutorialScript.hintHand", "OfferScript.offerFigure",
         "SharedCookieScripts.videoButton",
@@ -113,9 +113,8 @@ public static class Scenes
                 foreach (var c in components.GetValueOrDefault(type.Name, Type.EmptyTypes)) go.AddComponent(c);
                 made.Add((MonoBehaviour)go.AddComponent(type));
             }
-            foreach (var wire in wires.Where(w => !w.Value.Contains('.'))) Wire(made, wire.Key, wire.Value);
+            foreach (var wire in wires) Wire(made, wire.Key, wire.Value);
             foreach (var m in made) Engine.FillPlaceholders(m);
-            foreach (var wire in wires.Where(w => w.Value.Contains('.'))) Wire(made, wire.Key, wire.Value);
             foreach (var go in Engine.Objects.ToList())
                 foreach (var c in components.GetValueOrDefault(go.name.Split(' ')[0], Type.EmptyTypes))
                     if (go.name.Contains('.') && go.GetComponent(c) == null) go.AddComponent(c);
