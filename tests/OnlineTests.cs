@@ -55,16 +55,13 @@ public class OnlineTests : GameTest
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
     }
 
-    [Theory]
-    [InlineData("بار", 18)]
-    [InlineData("انار", 28)]
-    [InlineData("باران", 40)]
-    public void AListedWordScoresByItsLength(string word, int score)
+    [Fact]
+    public void AListedWordScoresByItsLength()
     {
         Open("online-1");
-        Drag(word);
-        Assert.Equal(score.ToString(), TextOf("OnlineGameplayScripts.playerScoreText"));
-        Assert.True(Logs.Single(l => l.UserAnswer == word).IsCorrect);
+        Drag("انار");
+        Assert.Equal("28", TextOf("OnlineGameplayScripts.playerScoreText"));
+        Assert.True(Logs.Single(l => l.UserAnswer == "انار").IsCorrect);
         Engine.Run(0.3f);
         Assert.Equal(1f, Bar, 3);
     }

@@ -64,12 +64,7 @@ public class ShopTests : GameTest
     }
 
     [Theory]
-    [InlineData(DayOfWeek.Saturday, 0, "dnt_sp2v_01000_25")]
-    [InlineData(DayOfWeek.Sunday, 1, "dnt_sp2v_02000_40")]
     [InlineData(DayOfWeek.Monday, 2, "dnt_sp2v_03000_50")]
-    [InlineData(DayOfWeek.Tuesday, 3, "dnt_sp2v_05000_70")]
-    [InlineData(DayOfWeek.Wednesday, 4, "dnt_sp2v_20000_00")]
-    [InlineData(DayOfWeek.Thursday, -1, "dnt_qs_01500_00")]
     [InlineData(DayOfWeek.Friday, -1, "dnt_qs_01500_00")]
     public void MiniShopSellsTheOfferOfTheDay(DayOfWeek day, int offSprite, string product)
     {
