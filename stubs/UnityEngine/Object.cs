@@ -201,7 +201,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Transform : Component, IEnumerable
@@ -214,8 +213,6 @@ namespace UnityEngine
         // No hierarchy of coordinates here: local and world positions are the same.
         public Vector3 localPosition { get => position; set => position = value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform root => parent == null ? this : parent.root;
 
