@@ -76,6 +76,22 @@ public class SignupTests : GameTest
     }
 
     [Fact]
+    public void AnEmptiedNameIsRefusedWithTheErrorAndTheGameGoesOn()
+    {
+        StartGame();
+        Do("MainMenuScript LeaderBoardButtonClicked", "type SignupPopup.usernameText reza", "type SignupPopup.usernameText",
+            "type SignupPopup.passwordText 1", "SignupPopup RegisterUser");
+        Engine.Run(1);
+
+        Assert.Equal("", TextOf("SignupPopup.usernameText"));
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
+        Assert.True(Popup.gameObject.activeSelf);
+        Assert.Equal(Error.faConvert(), Popup.warningText.text);
+        Assert.True(string.IsNullOrEmpty(Player.UserId));
+        Assert.False(File.Exists("gameserver.json") && JObject.Parse(File.ReadAllText("gameserver.json")).ContainsKey(""));
+    }
+
+    [Fact]
     public void ANameOverFifteenLettersDisablesAcceptUntilShortened()
     {
         StartGame();

@@ -1,5 +1,5 @@
 // Stands in for the game's server (https://games.example/Baklava/api/...): a small HTTP server on 127.0.0.1.
-// Account/Register keeps accounts in gameserver.json in the working folder; Shop/PurchaseCoin never answers Successful.
+// Account/Register keeps accounts in gameserver.json in the working folder (an empty name is refused); Shop/PurchaseCoin never answers Successful.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,6 +68,8 @@ public static class GameServer
         lock (accounts)
         {
             string userName = (string)user["UserName"];
+            if (string.IsNullOrEmpty(userName))
+                return JsonConvert.SerializeObject(new { Message = "InvalidUserName", UserToken = (string)null });
             if (accounts.ContainsKey(userName))
                 return JsonConvert.SerializeObject(new { Message = "DuplicateUserName", UserToken = (string)null });
             var account = new Account { Password = (string)user["Password"], UserToken = Guid.NewGuid().ToString() };

@@ -29,7 +29,9 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text { get; set; } = "";
+        string textValue = "";
+        /// <summary>Null reads "", as in Unity.</summary>
+        public string text { get => textValue; set => textValue = value ?? ""; }
     }
 
     public class Image : Graphic
