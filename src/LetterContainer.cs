@@ -15,6 +15,7 @@ public class LetterContainer : MonoBehaviour
     public Vector3 initialCookieScale = new Vector3(1f, 1f, 1f);
     public Vector3 hugeCookieScale = new Vector3(1.3f, 1.3f, 1.3f);
     public float radius = 2f;
+    CookieLevel placedLevel;
 
     void Awake()
     {
@@ -27,10 +28,14 @@ public class LetterContainer : MonoBehaviour
     /// <summary>
     /// Puts the level's letters on the cookies (made or dropped as the count needs) and lays them in a shuffled ring,
     /// so a second call for the same level reshuffles the same letters.
+    /// Another puzzle or level, or a new online round, gets a fresh plate: no cookie keeps its sprite;
+    /// a shuffle of the same cookie level keeps them.
     /// </summary>
     public void PlaceLetters(CookieLevel level)
     {
         List<char> letters = PlateLetters(level);
+        bool reshuffle = level == placedLevel && CookieGameplayScripts.instance != null;
+        placedLevel = level;
 
         while (allCookies.Count > letters.Count)
         {
@@ -49,6 +54,7 @@ public class LetterContainer : MonoBehaviour
             }
             allCookies[i].Letter = letters[i];
             allCookies[i].GetComponent<Text>().text = letters[i].ToString();
+            if (!reshuffle) allCookies[i].GetComponent<SpriteRenderer>().sprite = null;
         }
 
         var ring = allCookies.OrderBy(c => UnityEngine.Random.Range(0f, 1f)).ToList();

@@ -173,6 +173,16 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
+    public void ANewPuzzleOrRoundKeepsNoHintOnThePlate()
+    {
+        Open("online-1", 60);
+        Do("OnlineHelpScript ShowHint", "OnlineGameplayScripts NextCookieLevel");
+        Assert.All(Plate, k => Assert.Null(Sprite(k)));
+        Do("OnlineHelpScript ShowHint", "OnlineGameplayScripts ReplayOnlineGame");
+        Assert.All(Plate, k => Assert.Null(Sprite(k)));
+    }
+
+    [Fact]
     public void ReplayStartsAFreshRoundAndBackLeaves()
     {
         Open("online-1");
