@@ -370,6 +370,7 @@ public class MainMenuScript : MonoBehaviour
     void ShowNotEnoughStarsPanel(string textToShow,bool isButtonActive = true)
     {
         notEnoughStarsText.text = textToShow.faConvert();
+        unlockModeButton.gameObject.SetActive(isButtonActive);
         GameManager.instance.PlayFailClip();
         notEnoughStarsPanel.SetActive(true);
 

@@ -124,14 +124,14 @@ public class ShopScript : MonoBehaviour
                 PlayerPrefs.SetString("LastPurchase",DateTime.Now.ToString());
                 Analytics.CustomEvent("FirstRunTillFirstPurchase",new Dictionary<string, object>
                 {
-                    {"Days",(DateTime.Parse(PlayerPrefs.GetString("UserExists")) - DateTime.Now).TotalDays}
+                    {"Days",(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("UserExists"))).TotalDays}
                 });
             }
             else
             {
                 Analytics.CustomEvent("TimeBetweenPurchases",new Dictionary<string, object>
                 {
-                    {"Days",(DateTime.Parse(PlayerPrefs.GetString("LastPurchase")) - DateTime.Now).TotalDays}
+                    {"Days",(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("LastPurchase"))).TotalDays}
                 });
             }
 
@@ -143,13 +143,13 @@ public class ShopScript : MonoBehaviour
                     case EnumHelpers.GameplayModes.CookieMode:
                         Analytics.CustomEvent(GameManager.instance.selectedMode+"CoinPurchasedInLevel",new Dictionary<string, object>
                         {
-                            {"LevelId",CookieGameplayScripts.instance.levelScript.currentLevel}
+                            {"LevelId",CookieGameplayScripts.instance.levelScript.currentLevel.LevelId}
                         });
                         break;
                     default:
                         Analytics.CustomEvent(GameManager.instance.selectedMode+"CoinPurchasedInLevel",new Dictionary<string, object>
                         {
-                            {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel}
+                            {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel.LevelId}
                         });
                         break;
                 }

@@ -66,9 +66,11 @@ public class MainMenuTests : GameTest
     [InlineData("JellyMode", false, "آپدیت", false)]
     [InlineData("BonzaMode", false, "۳۰۰", true)]
     [InlineData("CookieMode", true, "انگلیسی", true)]
-    public void AClosedModeSaysWhy(string mode, bool english, string word, bool canBuy)
+    [InlineData("BonzaMode", false, "۳۰۰", true, "JellyMode")] // a mode after jelly's message can be bought again
+    public void AClosedModeSaysWhy(string mode, bool english, string word, bool canBuy, string before = null)
     {
         StartGame();
+        if (before != null) { Tap("OnPointerDownPlay", "SelectMode " + before); Do("key Escape"); }
         Tap("OnPointerDownPlay");
         if (english) Tap("ChangeLanguage " + mode);
         Tap("SelectMode " + mode);
