@@ -71,14 +71,14 @@ public class CookieGameplayScripts : MonoBehaviour
     }
 
     /// <summary>
-    /// Order matters: levels are chosen by the current selectedLang, which is then replaced by the
-    /// player's cookie-mode language; the completed-levels list below reads the replaced value.
+    /// Levels are chosen by the player's cookie-mode language, which then replaces selectedLang;
+    /// the completed-levels list below reads the replaced value.
     /// </summary>
     void Start()
     {
         
         //get all defined cookie levels from gamemanager
-        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
+        if (GameManager.instance.player.CookieModeLang == EnumHelpers.Lang.Fa)
             allCookieLevels = GameManager.instance.allCookieFaLevels;
         else
             allCookieLevels = GameManager.instance.LoadCookieLevels();
@@ -279,10 +279,10 @@ public class CookieGameplayScripts : MonoBehaviour
                         award = (int)Mathf.Floor(word.Length * 1.5f);
 
                     StartCoroutine(RevealWord(cellNumbers, isKeyAnswer, award));
-                    // Every new correct word is stored, key or not. A key answer therefore pays
-                    // coins only once across all levels and sessions, because the list is
-                    // persisted.
-                    SaveUsedKeyAnswers(word);
+                    // Only a paid key answer is stored, so it pays coins once across all levels
+                    // and sessions, because the list is persisted.
+                    if (isKeyAnswer)
+                        SaveUsedKeyAnswers(word);
 
 
                     playerCorrectAnswers.Add(word);

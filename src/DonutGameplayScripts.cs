@@ -24,14 +24,13 @@ public class DonutGameplayScripts : MonoBehaviour {
             instance = this;
 
         // The Persian lists were already decrypted and cached by GameManager, so they are reused
-        // here. The other language is decrypted again on every enable.
-        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa) {
+        // here. The other language is decrypted again on every enable. Both follow the mode's own
+        // language, which the lines below also make selectedLang.
+        if ((GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 ? GameManager.instance.player.DonutMode1Lang : GameManager.instance.player.DonutMode2Lang) == EnumHelpers.Lang.Fa) {
             allPatterns = GameManager.instance.allFaPatterns;
             allDonutLevels = GameManager.instance.allDonut1FaLevels;
         }
         else {
-            // The English lists are picked from selectedLang as it stands on entry, before the
-            // lines below overwrite it with the mode's own language.
             allPatterns = GameManager.instance.LoadPatterns(EnumHelpers.GameplayModes.DonutMode_1);
             allDonutLevels = GameManager.instance.LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_1);
         }

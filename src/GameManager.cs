@@ -93,7 +93,6 @@ public class GameManager : MonoBehaviour {
         MakeSingleton();
         selectedMode = EnumHelpers.GameplayModes.DonutMode_1;
         player = Player.Load();
-        ObscuredPrefs.SetString("playerExtra", string.Empty);
         playerExtra = PlayerExtra.Load();
 
         if (!(PlayerPrefs.HasKey("UserExists")))
@@ -572,15 +571,17 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// FaEn replaces "Fa" in the storage key, so "En" stores under "cookieEnLevelStatus".
+    /// FaEn picks the dictionary and replaces "Fa" in the storage key, so "En" stores the English
+    /// dictionary under "cookieEnLevelStatus".
     /// </summary>
     public void SaveCookieLevelStatus(int levelNumber, bool status, string FaEn) {
-        if (cookieFaLevelStatus.Keys.Contains(levelNumber))
-            cookieFaLevelStatus[levelNumber] = status;
+        var levelStatus = FaEn == "En" ? cookieEnLevelStatus : cookieFaLevelStatus;
+        if (levelStatus.Keys.Contains(levelNumber))
+            levelStatus[levelNumber] = status;
         else
-            cookieFaLevelStatus.Add(levelNumber, status);
+            levelStatus.Add(levelNumber, status);
 
-        var jsonString = JsonConvert.SerializeObject(cookieFaLevelStatus);
+        var jsonString = JsonConvert.SerializeObject(levelStatus);
         var obsKey = ("cookieFaLevelStatus").Replace("Fa", FaEn);
         ObscuredPrefs.SetString(obsKey, jsonString);
     }

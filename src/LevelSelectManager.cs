@@ -81,7 +81,7 @@ public class LevelSelectManager : MonoBehaviour
             {
                 // A cookie level is complete when all its key answers were found.
                 bool allKeyAnswers;
-                GameManager.instance.cookieFaLevelStatus.TryGetValue(n - 1, out allKeyAnswers);
+                (player.CookieModeLang == EnumHelpers.Lang.Fa ? GameManager.instance.cookieFaLevelStatus : GameManager.instance.cookieEnLevelStatus).TryGetValue(n - 1, out allKeyAnswers);
                 tile.LevelState = allKeyAnswers ? EnumHelpers.LevelState.Complete : EnumHelpers.LevelState.InComplete;
             }
 

@@ -100,8 +100,8 @@ public class OnlineGameplayScripts : MonoBehaviour
     // Seconds since the round's timer began, with two decimals, e.g. 12.3456 becomes "12.35".
     log.AnswerTime = timer.ToString("0.00");
 
-    // Any loaded puzzle's answers are accepted, not just the one on screen, but the count and log
-    // go to the current levelIndex.
+    // Any loaded puzzle's answers are accepted, not just the one on screen; the log goes to the
+    // current levelIndex and the count to the puzzle that lists the word.
     foreach (CookieLevel level in instance.onlineLevelScript.currentLevels)
     {
       if (level.DummyAnswers.Contains(word))
@@ -121,8 +121,7 @@ public class OnlineGameplayScripts : MonoBehaviour
           StartCoroutine(UpdateScoreBar());
 
           playerCorrectAnswers.Add(word);
-          // The count goes to the shown puzzle even when the word came from another puzzle's list.
-          playerAnswerCount[levelIndex]++;
+          playerAnswerCount[instance.onlineLevelScript.currentLevels.IndexOf(level)]++;
 
           foreach (var cookie in LineRendererCookie.instance.pickedObjects)
           {

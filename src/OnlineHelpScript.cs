@@ -64,7 +64,9 @@ public class OnlineHelpScript : MonoBehaviour
 
     public void ShowHint()
     {
-        if (GameManager.instance.player.CoinCount >= hintCost)
+        List<string> remainingList = OnlineGameplayScripts.instance.onlineLevelScript.currentLevels[OnlineGameplayScripts.instance.levelIndex].DummyAnswers.Where(a => !OnlineGameplayScripts.instance.playerCorrectAnswers.Contains(a)).ToList();
+        // With every answer of the shown puzzle found there is no word to hint, and nothing is paid.
+        if (GameManager.instance.player.CoinCount >= hintCost && remainingList.Count > 0)
         {
             if (!isTutorial)
             {
@@ -79,7 +81,6 @@ public class OnlineHelpScript : MonoBehaviour
                 cookie.transform.localScale = LetterContainer.instance.initialCookieScale;
                 cookie.GetComponent<SpriteRenderer>().sprite = OnlineGameplayScripts.instance.normalCookieSprite;
             }
-            List<string> remainingList = OnlineGameplayScripts.instance.onlineLevelScript.currentLevels[OnlineGameplayScripts.instance.levelIndex].DummyAnswers.Where(a => !OnlineGameplayScripts.instance.playerCorrectAnswers.Contains(a)).ToList();
 
             var randomWord = 0;
             // The loop draws only while some remaining word is not an anagram of the last hint. If

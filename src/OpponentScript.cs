@@ -164,8 +164,8 @@ public class OpponentScript : MonoBehaviour
                     OnlineGameplayScripts.instance.opponentScoreText.text = (OnlineGameplayScripts.instance.opponentScore).ToString();
                     StartCoroutine(OnlineGameplayScripts.instance.UpdateScoreBar());
                 }
-                isCalculating = false;
             }
+            isCalculating = false;
         }
     }
 

@@ -4,6 +4,7 @@ using Soomla.Store;
 using UnityEngine;
 using BestHTTP;
 using System;
+using System.Globalization;
 using System.Text;
 using UnityEngine.SceneManagement;
 using UnityEngine.Analytics;
@@ -103,7 +104,7 @@ public class ShopScript : MonoBehaviour
         shopLog = new ShopLog
         {
             UserId = GameManager.instance.player.UserId,
-            Version = float.Parse(Application.version),
+            Version = float.Parse(Application.version, CultureInfo.InvariantCulture),
             PackageId = pack.Description,
             PurchaseDate = DateTime.Now,
             PurchaseToken = purchaseToken

@@ -21,6 +21,13 @@ public class CookieTests : GameTest
         Engine.Run(1);
     }
 
+    /// <summary>Back to the main menu, then the tile of CookieMode's level select.</summary>
+    void PlayFromTheMenu(int tile)
+    {
+        Do("key Escape", "key Escape", "MainMenuScript OnPointerDownPlay", "MainMenuScript SelectMode CookieMode", $"LevelTile {tile} LoadLevel");
+        Engine.Run(1);
+    }
+
     void Drag(string word) => Do("drag " + string.Join(" ", word.Select(c => Plate.First(l => l.Letter == c).name)));
 
     [Fact]
@@ -46,6 +53,29 @@ public class CookieTests : GameTest
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
+    /// <summary>In a Persian game the English cookie mode takes the English pack (hidden in this build, so empty), not the Persian levels.</summary>
+    [Fact]
+    public void AnEnglishCookieModeTakesTheEnglishPack()
+    {
+        StartGame();
+        HandInCookieLevels(3);
+        Player.isCookie_En_Unlocked = true;
+        Do("MainMenuScript ChangeLanguage CookieMode", "MainMenuScript OnPointerDownPlay", "MainMenuScript SelectMode CookieMode", "LevelTile 1 LoadLevel");
+        Engine.Run(1);
+        Assert.Empty(Game.allCookieLevels);
+    }
+
+    [Fact]
+    public void AnEnglishLevelsStatusIsKeptApartFromThePersian()
+    {
+        StartGame();
+        GameManager.instance.SaveCookieLevelStatus(0, true, "En");
+        Assert.Empty(GameManager.instance.cookieFaLevelStatus);
+        GameManager.instance.GetCookieLevelStatus();
+        Assert.Empty(GameManager.instance.cookieFaLevelStatus);
+        Assert.True(GameManager.instance.cookieEnLevelStatus[0]);
+    }
+
     [Fact]
     public void TheCurrentTileLoadsItsLevelPlateShownGridHidden()
     {
@@ -58,10 +88,16 @@ public class CookieTests : GameTest
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
     }
 
+    /// <summary>Found first where it is no key answer, "سبد" still pays as the key answer of a later level, once.</summary>
     [Fact]
     public void AKeyAnswerRevealsItsCellsAndPaysOnceEver()
     {
-        Play(2, done: 1);
+        Play(1, done: 2);
+        Game.levelScript.currentLevel.KeyAnswers.Clear();
+        Drag("سبد");
+        Engine.Run(1.1f);
+        Assert.Equal(0, Player.CoinCount);
+        PlayFromTheMenu(2);
         Drag("سبد");
         Assert.Equal("x..xx", Tiles);
         Assert.Equal("د", TextOf("CookieTile 5"));
@@ -70,8 +106,7 @@ public class CookieTests : GameTest
         Engine.Run(1.1f);
         Assert.Equal(4, Player.CoinCount);
         Assert.Equal("4", TextOf("CookieGameplayScripts.txtCoinCount"));
-        Do("key Escape", "key Escape", "MainMenuScript OnPointerDownPlay", "MainMenuScript SelectMode CookieMode", "LevelTile 1 LoadLevel");
-        Engine.Run(1);
+        PlayFromTheMenu(3);
         Drag("سبد");
         Engine.Run(1.1f);
         Assert.Equal(4, Player.CoinCount);

@@ -71,6 +71,20 @@ public class DonutTests : GameTest
         Assert.Equal(shown, Active("HintScript.meaningHint"));
     }
 
+    /// <summary>In a Persian game the English donut mode takes the English pack (hidden in this build, so empty), not the Persian levels.</summary>
+    [Fact]
+    public void AnEnglishDonutModeTakesTheEnglishPack()
+    {
+        StartGame();
+        GameManager.instance.allDonut1FaLevels = levels;
+        LevelSelectManager.donut1FaLevelcount = levels.Count;
+        Player.isDonut1_En_Unlocked = true;
+        Do("MainMenuScript ChangeLanguage DonutMode_1", "MainMenuScript OnPointerDownPlay", "MainMenuScript SelectMode DonutMode_1", "LevelTile 1 LoadLevel");
+        Engine.Run(1);
+        Assert.Empty(DonutGameplayScripts.instance.allDonutLevels);
+        Assert.Equal(EnumHelpers.Lang.En, GameManager.instance.selectedLang);
+    }
+
     [Fact]
     public void TheNextLevelLoadsUntilNoneIsLeft()
     {

@@ -155,6 +155,34 @@ public class OnlineTests : GameTest
         Assert.Equal("1/6", Count);
     }
 
+    [Fact]
+    public void AWordOnlyTheOtherPuzzleListsCountsForThatPuzzle()
+    {
+        Open("online-1", 20);
+        Online.onlineLevelScript.currentLevels.Single(l => l.LevelId == "online-2").DummyAnswers.Add("بنا");
+        Do("OnlineHelpScript ShowAnswerCount");
+        Drag("بنا");
+        Assert.Equal("0/6", Count);
+        Do("OnlineGameplayScripts NextCookieLevel");
+        Assert.Equal("1/7", Count);
+    }
+
+    /// <summary>A word both puzzles list counts for the first; the second's hint, still on, then has no word left and takes no coins.</summary>
+    [Fact]
+    public void AHintWithNoWordLeftTakesNoCoins()
+    {
+        Open(null, 30);
+        var second = Online.onlineLevelScript.currentLevels[1];
+        Online.onlineLevelScript.currentLevels[0].DummyAnswers.Add(second.DummyAnswers[0]);
+        Do("OnlineGameplayScripts NextCookieLevel");
+        foreach (var word in second.DummyAnswers) Drag(word);
+        Engine.Run(1);
+        Assert.True(OnlineHelpScript.instance.hintButton.interactable);
+        Do("OnlineHelpScript ShowHint");
+        Assert.Equal(30, Player.CoinCount);
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
+    }
+
     [Theory]
     [InlineData(30, 0)]
     [InlineData(19, 19)]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Soomla.Store;
@@ -30,13 +31,18 @@ public class ShopTests : GameTest
         Assert.False(Active("MainMenuScript.loadingPanel"));
     }
 
-    [Fact]
-    public void PaidPurchaseAddsCoinsAndASavedShopLog()
+    /// <summary>Also on a Persian phone, whose decimal separator is not a dot.</summary>
+    [Theory]
+    [InlineData("")]
+    [InlineData("fa-IR")]
+    public void PaidPurchaseAddsCoinsAndASavedShopLog(string culture)
     {
         SoomlaStore.MarketAnswersPaid = true;
-        StartGame();
-        int coins = Player.CoinCount;
-        Do("tap ShopProducts.Product_1");
+        var phone = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        int coins;
+        try { StartGame(); coins = Player.CoinCount; Do("tap ShopProducts.Product_1"); }
+        finally { CultureInfo.CurrentCulture = phone; }
         Assert.Equal(coins + 500, Player.Load().CoinCount);
         Assert.Equal((coins + 500).ToString(), TextOf("MainMenuScript.txtCoinCount"));
         var saved = Assert.Single(ShopLog.Load());

@@ -1,3 +1,4 @@
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,5 +13,13 @@ public class StartTests : GameTest
         Assert.NotNull(Player);
         Assert.Equal(Player.CoinCount.ToString(), TextOf("MainMenuScript.txtCoinCount"));
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void TheStartKeepsTheSavedExtraPlayerData()
+    {
+        ObscuredPrefs.SetString("playerExtra", "{}");
+        StartGame();
+        Assert.Equal("{}", ObscuredPrefs.GetString("playerExtra"));
     }
 }
