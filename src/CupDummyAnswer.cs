@@ -28,6 +28,7 @@ public class CupDummyAnswer : MonoBehaviour
     public Sprite normalBG;
     public Sprite goldBG;
     public List<string> lastLevelDummyAnswers = new List<string>();
+    private Vector3 initialScale;
 
     public void Awake()
     {
@@ -35,6 +36,8 @@ public class CupDummyAnswer : MonoBehaviour
         {
             instance = this;
         }
+        // The pulse's base, read once so a pulse that starts mid-tween still returns to it.
+        initialScale = gameObject.transform.localScale;
     }
 
     public void Start()
@@ -71,7 +74,6 @@ public class CupDummyAnswer : MonoBehaviour
          Fa.faConvert(" / ") +
          "</size>" +
         Fa.faConvert("10");
-        Vector3 initialScale = gameObject.transform.localScale;
         // Pulse, e.g. scale 1 grows to 1.3 in 0.1s, then returns in 0.8s.
         Vector3 newScale = new Vector3(initialScale.x * 1.3f, initialScale.y * 1.3f, initialScale.z * 1.3f);
         gameObject.transform.DOScale(newScale, .1f).OnComplete(() =>
@@ -102,7 +104,7 @@ public class CupDummyAnswer : MonoBehaviour
             isShaking = false;
             DOTween.Kill("cupShake", false);
             GetComponent<Image>().sprite = normalBG;
-            gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            gameObject.transform.rotation = Quaternion.identity;
         }
     }
 

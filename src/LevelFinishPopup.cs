@@ -200,7 +200,7 @@ public class LevelFinishPopup : MonoBehaviour
             }
 
 
-            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete,  GameManager.instance.selectedMode.ToString()+"_New", $"{lastLevelNumber.ToString().PadLeft(6, '0')}", GameManager.instance.player.BaghlavaCount + baghlavaReward);
+            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete,  GameManager.instance.selectedMode.ToString()+"_New", $"{lastLevelNumber.ToString().PadLeft(6, '0')}", GameManager.instance.player.BaghlavaCount);
 
             CheckForDonutLevelsCombine();
         }

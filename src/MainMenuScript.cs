@@ -188,7 +188,7 @@ public class MainMenuScript : MonoBehaviour
         // read on every getter and setter call of the tween.
         DOTween.To(() => Camera.main.transform.position, x => Camera.main.transform.position = x, tabPosition, duration).SetEase(Ease.Linear);
         currentTab = tab;
-        Vector3 smallScale = new Vector3(0.65f, 0.65f, 65f);
+        Vector3 smallScale = new Vector3(0.65f, 0.65f, 0.65f);
         Vector3 bigScale = new Vector3(0.8f, 0.8f, 1f);
         if(currentTab ==Tab.Home)
         {

@@ -157,7 +157,7 @@ public class OpponentScript : MonoBehaviour
                 Debug.Log("Score Chance: " + opponentParams[2]);
                 if (rand < opponentParams[2] && timer <= totalTime && !OnlineGameplayScripts.instance.isPause)
                 {
-                    int randomIndex = Random.Range(0, remainingAnswers.Count - 1);
+                    int randomIndex = Random.Range(0, remainingAnswers.Count);
                     string randomAnswer = remainingAnswers[randomIndex];
                     opponentAnswers.Add(randomAnswer);
                     OnlineGameplayScripts.instance.opponentScore += OnlineGameplayScripts.instance.CalculateScore(randomAnswer);

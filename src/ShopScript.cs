@@ -134,6 +134,7 @@ public class ShopScript : MonoBehaviour
                 {
                     {"Days",(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("LastPurchase"))).TotalDays}
                 });
+                PlayerPrefs.SetString("LastPurchase",DateTime.Now.ToString());
             }
 
             Scene currentScene = SceneManager.GetActiveScene();

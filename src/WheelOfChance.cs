@@ -121,7 +121,7 @@ public class WheelOfChance : MonoBehaviour
         }
         rotateButton.interactable = true;
         // The angle maths in RotateWheel assumes the spin starts from zero.
-        wheel.transform.rotation = new Quaternion(0, 0, 0, 0);
+        wheel.transform.rotation = Quaternion.identity;
     }
 
     public void RotateWheel()

@@ -19,7 +19,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(Menu.shopTabPosition, Camera.main.transform.position);
         Assert.Same(Menu.ShopButtonOn, Menu.shopButton.image.sprite);
         Assert.Equal(new Vector3(0.8f, 0.8f, 1), Menu.shopButton.transform.localScale);
-        Assert.Equal(new Vector3(0.65f, 0.65f, 65), Menu.homeButton.transform.localScale);
+        Assert.Equal(new Vector3(0.65f, 0.65f, 0.65f), Menu.homeButton.transform.localScale);
         Do("MainMenuScript LeaderBoardButtonClicked", "wait 0.5");
         Assert.Equal(Menu.leaderboardTabPosition, Camera.main.transform.position);
         Assert.Same(Menu.LeaderboardButtonOn, Menu.leaderboardButton.image.sprite);
