@@ -308,6 +308,8 @@ public class OnlineGameplayScripts : MonoBehaviour
     OpponentScript.instance.thirdIntervalOp = false;
     OpponentScript.instance.forthIntervalOp = false;
     OpponentScript.instance.opponentAnswers = new List<string>();
+    // A wait of the last round's opponent ends here, so it scores nothing in the new round.
+    OpponentScript.instance.StopAllCoroutines();
     OpponentScript.instance.isCalculating = false;
     OpponentScript.instance.opponentIndex = 0;
     // Letters are placed only after levelIndex is reset to 0.

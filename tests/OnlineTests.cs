@@ -210,6 +210,20 @@ public class OnlineTests : GameTest
         Assert.All(Plate, k => Assert.Null(Sprite(k)));
     }
 
+    /// <summary>Replay while the last round's opponent still waits: one opponent, scoring every 2 s, from the replay on.</summary>
+    [Fact]
+    public void AQuickReplayKeepsOneOpponent()
+    {
+        Open("online-1");
+        OpponentScript.instance.mediumOp = new List<float> { 2, 2, 1 };
+        Engine.Run(1);
+        TimerScript.instance.timer = 0.2f;
+        Engine.Run(0.5f);
+        Do("OnlineGameplayScripts ReplayOnlineGame");
+        Engine.Run(3);
+        Assert.Single(OpponentScript.instance.opponentAnswers);
+    }
+
     [Fact]
     public void ReplayStartsAFreshRoundAndBackLeaves()
     {
