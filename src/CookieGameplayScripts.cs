@@ -164,9 +164,12 @@ public class CookieGameplayScripts : MonoBehaviour
 
     private IEnumerator ShowLevelFinishPopup()
     {
-        //wait for 1.5 seconds and then show the popup
+        //wait for 1.5 seconds and then show the popup, unless the player has moved on to another level
+        var finishedLevel = levelScript.currentLevel;
         ParticleScripts.instance.SimulateParticle(ParticleScripts.particleNames.fireworkOrange);
         yield return new WaitForSeconds(1.5f);
+        if (levelScript.currentLevel != finishedLevel)
+            yield break;
         CookieHelpScript.instance.ResetHelp();
         GameManager.instance.PlayLevelFinishClip();
         levelfinishPanel.SetActive(true);

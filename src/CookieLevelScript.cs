@@ -41,6 +41,8 @@ namespace Assets.Scripts.Level_Scripts
                     if (allAcceptableAnswersCellNumbers[i].Split(',').All(c => saved.Contains(int.Parse(c))))
                         gameplay.playerCorrectAnswers.Add(allAcceptableAnswers[i]);
                 CupDummyAnswer.instance.GetLastLevelDummyAnswers();
+                // A level left before its finish popup opened finishes now.
+                gameplay.CheckForLevelFinish();
             }
 
             StoryTeller.instance.CheckForStory(currentLevel.LevelNumber);

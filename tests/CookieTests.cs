@@ -193,6 +193,32 @@ public class CookieTests : GameTest
         Assert.Equal("", PlayerPrefs.GetString("savedDiscovered"));
     }
 
+    [Fact]
+    public void ALastLevelLeftBeforeItsPopupFinishesOnReturn()
+    {
+        Play();
+        Drag("سیب");
+        Engine.Reset();
+        Play();
+        Engine.Run(1.5f);
+        Assert.True(Active("LevelFinishPopup"));
+        Assert.Equal(new[] { "c0" }, Player.CookieModeFaCompletedLevels);
+    }
+
+    /// <summary>The key answer, dragged behind the open popup, starts a second finish; Next before it ends moves on.</summary>
+    [Fact]
+    public void ASecondFinishDoesNotFinishTheNextLevel()
+    {
+        Play();
+        Drag("سیب");
+        Engine.Run(1.6f);
+        Drag("سبد");
+        Do("CookieGameplayScripts LoadNextLevel");
+        Engine.Run(1.6f);
+        Assert.False(Active("LevelFinishPopup"));
+        Assert.Equal(new[] { "c0" }, Player.CookieModeFaCompletedLevels);
+    }
+
     [Theory]
     [InlineData(0.5f, "MainMenu")]
     [InlineData(2.5f, "CookieMode")]
