@@ -125,14 +125,15 @@ public class ShopScript : MonoBehaviour
                 PlayerPrefs.SetString("LastPurchase",DateTime.Now.ToString());
                 Analytics.CustomEvent("FirstRunTillFirstPurchase",new Dictionary<string, object>
                 {
-                    {"Days",(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("UserExists"))).TotalDays}
+                    // A date written under another region's format reads as 0 days rather than failing the purchase.
+                    {"Days",DateTime.TryParse(PlayerPrefs.GetString("UserExists"), out var firstRun) ? (DateTime.Now - firstRun).TotalDays : 0}
                 });
             }
             else
             {
                 Analytics.CustomEvent("TimeBetweenPurchases",new Dictionary<string, object>
                 {
-                    {"Days",(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("LastPurchase"))).TotalDays}
+                    {"Days",DateTime.TryParse(PlayerPrefs.GetString("LastPurchase"), out var lastPurchase) ? (DateTime.Now - lastPurchase).TotalDays : 0}
                 });
                 PlayerPrefs.SetString("LastPurchase",DateTime.Now.ToString());
             }

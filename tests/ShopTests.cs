@@ -31,13 +31,15 @@ public class ShopTests : GameTest
         Assert.False(Active("MainMenuScript.loadingPanel"));
     }
 
-    /// <summary>Also on a Persian phone, whose decimal separator is not a dot.</summary>
+    /// <summary>Also on a Persian phone, whose decimal separator is not a dot, and on one installed under another region's date format.</summary>
     [Theory]
     [InlineData("")]
     [InlineData("fa-IR")]
+    [InlineData("en-GB")]
     public void PaidPurchaseAddsCoinsAndASavedShopLog(string culture)
     {
         SoomlaStore.MarketAnswersPaid = true;
+        PlayerPrefs.SetString("UserExists", "12/25/2024 10:00:00 AM");
         var phone = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo(culture);
         int coins;
