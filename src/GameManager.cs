@@ -117,9 +117,9 @@ public class GameManager : MonoBehaviour {
     /// DonutMode2Lang is not touched, and allDonut2FaLevels is not filled here.
     /// </summary>
     public void LoadAllLevels() {
-        var donutmode1Lang = player.DonutMode1Lang;
-        var bonzamode1Lang = player.BonzaModeLang;
-        var cookiemode1Lang = player.CookieModeLang;
+        var donutMode1Lang = player.DonutMode1Lang;
+        var bonzaModeLang = player.BonzaModeLang;
+        var cookieModeLang = player.CookieModeLang;
 
         player.DonutMode1Lang = EnumHelpers.Lang.Fa;
         player.BonzaModeLang = EnumHelpers.Lang.Fa;
@@ -132,9 +132,9 @@ public class GameManager : MonoBehaviour {
         allBonzaFaLevels = LoadBonzaLevels();
         allCookieFaLevels = LoadCookieLevels();
 
-        player.DonutMode1Lang = donutmode1Lang;
-        player.BonzaModeLang = bonzamode1Lang;
-        player.CookieModeLang = cookiemode1Lang;
+        player.DonutMode1Lang = donutMode1Lang;
+        player.BonzaModeLang = bonzaModeLang;
+        player.CookieModeLang = cookieModeLang;
         SetFilePaths();
     }
 
@@ -146,8 +146,7 @@ public class GameManager : MonoBehaviour {
         var tempEk = string.Empty;
         levelStrings = JsonConvert.DeserializeObject<List<byte[]>>(levelStringText.text);
         foreach (var ls in levelStrings) {
-            var str = Encoding.Unicode.GetString(ls);
-            tempEk += str;
+            tempEk += Encoding.Unicode.GetString(ls);
         }
         ek = tempEk;
     }
@@ -156,13 +155,13 @@ public class GameManager : MonoBehaviour {
     /// Folds donut mode 2 Persian progress onto the end of the first 370 mode 1 levels.
     /// </summary>
     private void CheckForDonutLevelsCombine() {
-        var temp = PlayerPrefs.GetString("isDonutLevelsCombined", string.Empty);
+        var isCombined = PlayerPrefs.GetString("isDonutLevelsCombined", string.Empty);
 
         // Example: with 400 done in mode 1 and 50 in mode 2, 50 > 30, so mode 1 is cut to 370 and
         // the 50 are appended, giving 420. With only 20 done in mode 2, mode 1 keeps its 400. Mode
         // 2 is cleared in both cases.
         if (player.DonutMode1FaCompletedLevels.Count >= 370
-            && player.DonutMode2FaCompletedLevels.Count > 0 && string.IsNullOrEmpty(temp)) {
+            && player.DonutMode2FaCompletedLevels.Count > 0 && string.IsNullOrEmpty(isCombined)) {
 
             if (player.DonutMode2FaCompletedLevels.Count > player.DonutMode1FaCompletedLevels.Count - 370) {
                 instance.player.DonutMode1FaCompletedLevels.RemoveRange(370, player.DonutMode1FaCompletedLevels.Count - 370);
@@ -282,8 +281,7 @@ public class GameManager : MonoBehaviour {
             jsonString = Resources.Load<TextAsset>(patterns2JsonPath);
         }
         string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
-        var a = JsonConvert.DeserializeObject<List<Pattern>>(decrypted);
-        return a;
+        return JsonConvert.DeserializeObject<List<Pattern>>(decrypted);
     }
 
     public List<GeneralLevel> LoadDonutLevels(EnumHelpers.GameplayModes mode) {
@@ -295,32 +293,32 @@ public class GameManager : MonoBehaviour {
             jsonString = Resources.Load<TextAsset>(donut2LevelsJsonPath);
 
         string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
-        var a = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
+        var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
 
         // The counts are stored under the Fa-named fields whatever the language, so the last load
         // decides their value. Any mode other than DonutMode_1 writes the donut 2 count.
         if (mode == EnumHelpers.GameplayModes.DonutMode_1)
-            LevelSelectManager.donut1FaLevelcount = a.Count;
+            LevelSelectManager.donut1FaLevelcount = levels.Count;
         else
-            LevelSelectManager.donut2FaLevelcount = a.Count;
+            LevelSelectManager.donut2FaLevelcount = levels.Count;
 
-        return a;
+        return levels;
     }
 
     public List<GeneralLevel> LoadBonzaLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(bonzaLevelsJsonPath);
         string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
-        var a = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
-        LevelSelectManager.bonzaFaLevelcount = a.Count;
-        return a;
+        var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
+        LevelSelectManager.bonzaFaLevelcount = levels.Count;
+        return levels;
     }
 
     public List<Assets.Scripts.Level_Scripts.CookieLevel> LoadCookieLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(cookieLevelsJsonPath);
         string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
-        var a = JsonConvert.DeserializeObject<List<Assets.Scripts.Level_Scripts.CookieLevel>>(decrypted);
-        LevelSelectManager.cookieFaLevelcount = a.Count;
-        return a;
+        var levels = JsonConvert.DeserializeObject<List<Assets.Scripts.Level_Scripts.CookieLevel>>(decrypted);
+        LevelSelectManager.cookieFaLevelcount = levels.Count;
+        return levels;
     }
 
     /// <summary>
@@ -328,21 +326,19 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public List<JellyLevel> LoadJellyLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(jellyLevelsJsonPath);
-        var a = JsonConvert.DeserializeObject<List<JellyLevel>>(jsonString.text);
-        LevelSelectManager.jellyFaLevelcount = a.Count;
-        return a;
+        var levels = JsonConvert.DeserializeObject<List<JellyLevel>>(jsonString.text);
+        LevelSelectManager.jellyFaLevelcount = levels.Count;
+        return levels;
     }
 
     public List<StoryNode> LoadStory() {
         TextAsset jsonString = Resources.Load<TextAsset>(storyJsonPath);
-        var a = JsonConvert.DeserializeObject<List<StoryNode>>(jsonString.text);
-        return a;
+        return JsonConvert.DeserializeObject<List<StoryNode>>(jsonString.text);
     }
 
     public List<Assets.Scripts.Level_Scripts.CookieLevel> LoadOnlineLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(onlineLevelsJsonPath);
-        var a = JsonConvert.DeserializeObject<List<Assets.Scripts.Level_Scripts.CookieLevel>>(jsonString.text);
-        return a;
+        return JsonConvert.DeserializeObject<List<Assets.Scripts.Level_Scripts.CookieLevel>>(jsonString.text);
     }
 
     /// <summary>
