@@ -158,12 +158,11 @@ public class ShopScript : MonoBehaviour
                 }
             }
             
-            Analytics.Transaction(currentPack.ItemId,decimal.Parse(currentPack.CurrencyAmount.ToString()),"USD");
+            Analytics.Transaction(currentPack.ItemId,currentPack.CurrencyAmount,"USD");
 
             ShopLog.Save();
 
-            Scene currentScene1 = SceneManager.GetActiveScene();
-            if(currentScene1.name == "MainMenu")
+            if(currentScene.name == "MainMenu")
             {
                 StartCoroutine(CoinBoxScript.instance.IncrementCoins(currentPack.CurrencyAmount, 0.5f));
                 MainMenuScript.instance.loadingPanel.SetActive(false);
@@ -182,7 +181,7 @@ public class ShopScript : MonoBehaviour
     }
 
 
-    public static void LogSoomla(string soomlaInitialized){
-       Debug.Log(soomlaInitialized);
+    public static void LogSoomla(string message){
+       Debug.Log(message);
     }
 }
