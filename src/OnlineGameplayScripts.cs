@@ -230,8 +230,7 @@ public class OnlineGameplayScripts : MonoBehaviour
   public int CalculateScore(string word)
   {
     // (length + 3) × length, e.g. a 3-letter word scores 18 and a 5-letter word 40.
-    var scoreByLength = (word.Length + 3) * word.Length;
-    return scoreByLength;
+    return (word.Length + 3) * word.Length;
   }
 
   public void UpdateCurrentWord(List<char> charList)

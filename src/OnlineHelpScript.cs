@@ -82,19 +82,19 @@ public class OnlineHelpScript : MonoBehaviour
                 cookie.GetComponent<SpriteRenderer>().sprite = OnlineGameplayScripts.instance.normalCookieSprite;
             }
 
-            var randomWord = 0;
+            var randomWordIndex = 0;
             // The loop draws only while some remaining word is not an anagram of the last hint. If
             // every remaining word is one, index 0 is used.
             var isWordSame = remainingList.Any(w => !CompareToLastWord(w));
             while (isWordSame)
             {
-                randomWord = Random.Range(0, remainingList.Count);
-                if (!CompareToLastWord(remainingList[randomWord]))
+                randomWordIndex = Random.Range(0, remainingList.Count);
+                if (!CompareToLastWord(remainingList[randomWordIndex]))
                 {
                     isWordSame = false;
                 }
             }
-            wordToFind = remainingList[randomWord];
+            wordToFind = remainingList[randomWordIndex];
 
 
             foreach (var letter in wordToFind)

@@ -70,7 +70,7 @@ public class OpponentScript : MonoBehaviour
     {
         // With 120 seconds total, the checkpoints fall at 90, 45 and 15 seconds. The latest is
         // tested first, and each flag makes its step fire once.
-        if (timer > (float)((3f * totalTime) / 4f) && !forthIntervalOp)
+        if (timer > (3f * totalTime) / 4f && !forthIntervalOp)
         {
             forthIntervalOp = true;
             // The rival eases one step if it leads by 15% or more. For example, 100 for the player
@@ -80,7 +80,7 @@ public class OpponentScript : MonoBehaviour
                 opponentIndex++;
             }
         }
-        else if (timer > (float)(totalTime * 3 / 8) && !thirdIntervalOp)
+        else if (timer > totalTime * 3 / 8 && !thirdIntervalOp)
         {
             {
                 thirdIntervalOp = true;
@@ -90,7 +90,7 @@ public class OpponentScript : MonoBehaviour
                 }
             }
         }
-        else if (timer > (float)(totalTime * 1 / 8) && !secondIntervalOp)
+        else if (timer > totalTime * 1 / 8 && !secondIntervalOp)
         {
             {
                 secondIntervalOp = true;
