@@ -297,9 +297,9 @@ public class LevelFinishPopup : MonoBehaviour
 
     public void AddPrizeToCoins()
     {
-        var tmp = UnityEngine.Random.Range(15, 23);
+        var basePrize = UnityEngine.Random.Range(15, 23);
 
-        int prize = Mathf.FloorToInt(tmp * (1 + number / 400f));
+        int prize = Mathf.FloorToInt(basePrize * (1 + number / 400f));
         rewardCoin += prize;
         addedCoin.text = "+" + rewardCoin;
         GameManager.instance.player.CoinCount = GameManager.instance.player.CoinCount + prize;

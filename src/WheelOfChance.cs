@@ -107,8 +107,7 @@ public class WheelOfChance : MonoBehaviour
     int GetCurrentCeilChance()
     {
         List<PrizeItem> availablePrizes = allPrizes.Where(p => p != null).ToList(); // غیر خالی‌ها
-        int currentCeilChance = availablePrizes.Sum(p => p.Chance);
-        return currentCeilChance;
+        return availablePrizes.Sum(p => p.Chance);
     }
 
     public void ResetWheel()
