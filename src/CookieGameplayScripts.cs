@@ -182,8 +182,7 @@ public class CookieGameplayScripts : MonoBehaviour
     {
         LevelFinishPopup.instance.musicAudioSource.mute = false;
 
-        List<string> LevelList = new List<string>();
-        LevelList = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
+        List<string> LevelList = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
 
         levelScript.LoadNextLevel(allCookieLevels, LevelList);
 
@@ -681,9 +680,9 @@ public class CookieGameplayScripts : MonoBehaviour
 
         if (!String.IsNullOrEmpty(savedDiscovered))
         {
-            foreach (var VARIABLE in savedDiscovered.Split(','))
+            foreach (var cellNumber in savedDiscovered.Split(','))
             {
-                discovered.Add(int.Parse(VARIABLE));
+                discovered.Add(int.Parse(cellNumber));
             }
         }
 

@@ -18,7 +18,7 @@ public class StageManager : MonoBehaviour
 
     void Start()
     {
-        List<GameObject> states=new List<GameObject>();
+        List<GameObject> states;
 
         //Day&Night Detector
         if (DateTime.Now.Hour > 18 || DateTime.Now.Hour < 6)
