@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
 
     private List<byte[]> levelStrings;
     public TextAsset levelStringText;
-    private string ek;
+    private string encryptionKey;
 
     public List<GeneralLevel> allCurrentModeLevels;
     public static GameManager instance;
@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour {
 
         shopLogs = ShopLog.Load();
         GetCookieLevelStatus();
-        // Must run before LoadAllLevels, because every Load* call that decrypts uses ek.
+        // Must run before LoadAllLevels, because every Load* call that decrypts uses encryptionKey.
         SetLevelString();
         // The story file is read as plain JSON and is not decrypted.
         allStory = LoadStory();
@@ -143,12 +143,12 @@ public class GameManager : MonoBehaviour {
     /// Reordering the chunks in the asset changes the key.
     /// </summary>
     private void SetLevelString() {
-        var tempEk = string.Empty;
+        var tempKey = string.Empty;
         levelStrings = JsonConvert.DeserializeObject<List<byte[]>>(levelStringText.text);
         foreach (var ls in levelStrings) {
-            tempEk += Encoding.Unicode.GetString(ls);
+            tempKey += Encoding.Unicode.GetString(ls);
         }
-        ek = tempEk;
+        encryptionKey = tempKey;
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the two donut modes choose a file. The text is decrypted with ek and then parsed.
+    /// Only the two donut modes choose a file. The text is decrypted with encryptionKey and then parsed.
     /// </summary>
     public List<Pattern> LoadPatterns(EnumHelpers.GameplayModes mode) {
         TextAsset jsonString = new TextAsset();
@@ -280,7 +280,7 @@ public class GameManager : MonoBehaviour {
         else if (mode == EnumHelpers.GameplayModes.DonutMode_2) {
             jsonString = Resources.Load<TextAsset>(patterns2JsonPath);
         }
-        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
+        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, encryptionKey);
         return JsonConvert.DeserializeObject<List<Pattern>>(decrypted);
     }
 
@@ -292,7 +292,7 @@ public class GameManager : MonoBehaviour {
         else if (mode == EnumHelpers.GameplayModes.DonutMode_2)
             jsonString = Resources.Load<TextAsset>(donut2LevelsJsonPath);
 
-        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
+        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, encryptionKey);
         var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
 
         // The counts are stored under the Fa-named fields whatever the language, so the last load
@@ -307,7 +307,7 @@ public class GameManager : MonoBehaviour {
 
     public List<GeneralLevel> LoadBonzaLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(bonzaLevelsJsonPath);
-        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
+        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, encryptionKey);
         var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(decrypted);
         LevelSelectManager.bonzaFaLevelcount = levels.Count;
         return levels;
@@ -315,7 +315,7 @@ public class GameManager : MonoBehaviour {
 
     public List<Assets.Scripts.Level_Scripts.CookieLevel> LoadCookieLevels() {
         TextAsset jsonString = Resources.Load<TextAsset>(cookieLevelsJsonPath);
-        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, ek);
+        string decrypted = EncryptionHelpers.DecryptWithTripleDes(jsonString.text, encryptionKey);
         var levels = JsonConvert.DeserializeObject<List<Assets.Scripts.Level_Scripts.CookieLevel>>(decrypted);
         LevelSelectManager.cookieFaLevelcount = levels.Count;
         return levels;
